@@ -263,7 +263,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
 
     public void backWindow()
     {
-        Application.LoadLevel("sn_Mainmenu");
+        Application.LoadLevel("sn_MainMenu");
     }
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Cat enemy: patrols its waypoints, chases a visible player in the Normal state, enables its
+/// Cat enemy: patrols its waypoints, chases a visible player in the Idle state, enables its
 /// shooter for any other player state, and freezes for stuntTime after an explosion.
 /// </summary>
 public class cs_catBasic : MonoBehaviour
@@ -77,7 +77,7 @@ public class cs_catBasic : MonoBehaviour
         }
 
         // Chasing moves the cat straight at the target, with no waypoint steering.
-        if (canSeePlayer && targetObj.GetComponent<cs_Player>().state == cs_Player.State.Normal)
+        if (canSeePlayer && targetObj.GetComponent<cs_Player>().state == cs_Player.State.Idle)
         {
             currCatSpeed += 0.01f;
             visionCone.status = cs_FOV2DVisionCone.Status.Suspect;
@@ -85,7 +85,7 @@ public class cs_catBasic : MonoBehaviour
             gameObject.GetComponentInChildren<cs_TriShooter>().enabled = false;
             catAnimateControl.SetBool("isPlayerSleeping", true);
         }
-        else if (canSeePlayer && targetObj.GetComponent<cs_Player>().state != cs_Player.State.Normal && isStunned == false)
+        else if (canSeePlayer && targetObj.GetComponent<cs_Player>().state != cs_Player.State.Idle && isStunned == false)
         {
             currCatSpeed = 2.5f;
             visionCone.status = cs_FOV2DVisionCone.Status.Alert;
