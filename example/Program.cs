@@ -30,7 +30,7 @@ public static class Program
 		Console.WriteLine("HUD shown: " + (Play.Find("HUD-Panel") != null) + ", text panel gone: " + (Play.Find("Text-Panel") == null));
 
 		cs_Gamecontroller controller = Play.Find("Temp_GameController").GetComponent<cs_Gamecontroller>();
-		Play.Lead(Stage1.CheckPointPlace);
+		Play.Lead(Stage1.CheckPointPlaces[0]);
 		Console.WriteLine("Checkpoint reached: " + cs_Gamecontroller.checkPoint + ", respawn at " + cs_Gamecontroller.char1Pos);
 		for (int i = 0; i < Stage1.CheesePlaces.Length; i++)
 		{

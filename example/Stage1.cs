@@ -2,14 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The host's part for level 1: the objects of "sn_Stage1" that the scripts look up, by the names
+/// The host's part for a level (level 1 in the example): the objects of "sn_StageN" that the scripts look up, by the names
 /// and tags they use. Art and sound are blank placeholders (empty sprites, silent clips).
 /// </summary>
 public static class Stage1
 {
 	public static readonly Vector3 PlayerStart = new Vector3(-5, 0, 0);
 	public static readonly Vector3[] CheesePlaces = { new Vector3(-2, 0, 0), new Vector3(1, 1, 0), new Vector3(3, -1, 0) };
-	public static readonly Vector3 CheckPointPlace = new Vector3(-3.5f, 0, 0);
+	public static readonly Vector3[] CheckPointPlaces = { new Vector3(-3.5f, 0, 0), new Vector3(4.5f, 0, 0) };
 	public static readonly Vector3 ExitPlace = new Vector3(6, 0, 0);
 
 	public static GameObject Make(string name, Vector3 position, GameObject parent = null, string tag = null)
@@ -23,8 +23,8 @@ public static class Stage1
 
 	public static GameObject Make(string name, GameObject parent = null) { return Make(name, Vector3.zero, parent); }
 
-	/// <summary>A silent clip of a tenth of a second.</summary>
-	public static AudioClip Clip(string name) { return AudioClip.Create(name, 4410, 1, 44100, false); }
+	/// <summary>A silent clip, a tenth of a second long unless told otherwise.</summary>
+	public static AudioClip Clip(string name, float seconds = 0.1f) { return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false); }
 
 	public static Sprite Art(string name) { return new Sprite { name = name }; }
 
@@ -47,7 +47,7 @@ public static class Stage1
 
 	public static void Build(string scene)
 	{
-		if (scene == "sn_Stage1") Level();
+		if (scene.StartsWith("sn_Stage")) Level();
 	}
 
 	/// <summary>The objects every level shares: camera, controller, player, orb, intro, dialogue, HUD, exit, results and pause.</summary>
@@ -58,7 +58,7 @@ public static class Stage1
 		cam.AddComponent<cs_CameraShake>();
 		cam.AddComponent<cs_RTSCamera>();
 
-		Make("Temp_GameController", Vector3.zero, null, "GameController").AddComponent<cs_Gamecontroller>().BGM = Clip("level theme");
+		Make("Temp_GameController", Vector3.zero, null, "GameController").AddComponent<cs_Gamecontroller>().BGM = Clip("level theme", 120);
 
 		GameObject player = Make("prefb_Player", PlayerStart, null, "Player");
 		Make("prefb_RunDust", player).AddComponent<ParticleSystem>();
@@ -144,10 +144,13 @@ public static class Stage1
 			c.particleSys = sparkle;
 		}
 
-		GameObject checkPoint = Make("prefb_CheckPoint", CheckPointPlace);
-		checkPoint.AddComponent<SpriteRenderer>();
-		Box<BoxCollider2D>(checkPoint, 0.5f, 2, true);
-		checkPoint.AddComponent<cs_CheckPoint>();
+		foreach (Vector3 place in CheckPointPlaces)
+		{
+			GameObject checkPoint = Make("prefb_CheckPoint", place);
+			checkPoint.AddComponent<SpriteRenderer>();
+			Box<BoxCollider2D>(checkPoint, 0.5f, 2, true);
+			checkPoint.AddComponent<cs_CheckPoint>();
+		}
 
 		Results(canvas);
 		GameObject shrinkHole = Make("prefb_ShrinkHole", ExitPlace);

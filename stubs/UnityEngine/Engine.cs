@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			objects.Clear();
+			foreach (GameObject g in objects.ToList()) DestroyNow(g);
 			destroys.Clear();
 			scenes = new List<string>();
 			level = pendingLevel = -1;
