@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public static class Play
 {
 	/// <summary>Loads the level as the level select does: the level statics reset, then the scene.</summary>
-	public static void Begin(string scene = "sn_Stage1")
+	public static void Begin(string scene = "sn_Stage1", System.Action<string> build = null)
 	{
 		cs_Gamecontroller.introEnded = false;
 		cs_Gamecontroller.introAnimationEnded = false;
@@ -16,7 +16,7 @@ public static class Play
 		cs_Gamecontroller.currentLevel = Scenes.List.IndexOf(scene);
 		cs_MenuFunctions.bgmTime = 0;
 		cs_Event1Trigger.firstDialogue = false;
-		Engine.Start(Scenes.List, Stage1.Build, scene);
+		Engine.Start(Scenes.List, build ?? Stage1.Build, scene);
 		Engine.Step();
 	}
 

@@ -169,6 +169,7 @@ public static class Stage1
 		GameObject pause = Make("Pause Panel", canvas);
 		Button("Resume", pause, menu.ResumeLevel);
 		Button("Restart", pause, () => { menu.cfmWindow("RestartLevel"); menu.Clicked(); });
+		Button("Main Menu", pause, () => { menu.cfmWindow("BackMain"); menu.Clicked(); });
 	}
 
 	/// <summary>The results panel and its named parts, shown by the shrink hole.</summary>

@@ -44,10 +44,11 @@ namespace UnityEngine
 			if (obj) Engine.destroys.Add(new KeyValuePair<Object, double>(obj, Engine.time + t));
 		}
 
+		/// <summary>Keeps a root object across LoadLevel; a child object is not kept.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go) go.transform.root.gameObject.kept = true;
+			if (go && go.transform.parent == null) go.kept = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -146,6 +147,12 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>() { return t.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return t.GetComponentsInChildren<T>(); }
+
+		/// <summary>Calls the named method on every script of this object, as a UI system's messages would.</summary>
+		public void SendMessage(string methodName)
+		{
+			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList()) Engine.Send(mb, methodName);
+		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
