@@ -18,7 +18,7 @@ public class cs_CrateFragments : MonoBehaviour
         // Int Range excludes its upper bound, so rangeR is 2 or 3, never 4.
         rangeR = UnityEngine.Random.Range(2, 4);
         StartCoroutine("cBreak");
-        AddExplosionForce(GetComponent<Rigidbody2D>(), fPower * 100, transform.localPosition, fRadius);
+        AddExplosionForce(GetComponent<Rigidbody2D>(), fPower * 100, transform.parent.position, fRadius);
     }
 
     IEnumerator cBreak()

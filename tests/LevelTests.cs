@@ -8,14 +8,7 @@ public class LevelTests
 {
 	static cs_Gamecontroller Controller { get { return Play.Find("Temp_GameController").GetComponent<cs_Gamecontroller>(); } }
 
-	/// <summary>Loads the level, clicks through the dialogue and wakes the player.</summary>
-	static void Awake(string scene = "sn_Stage1")
-	{
-		Play.Begin(scene);
-		Play.ThroughDialogue((line, portrait) => { });
-		Play.Until(() => Play.Find("Text-Panel") != null, 3);
-		Play.Wake();
-	}
+	static void Awake(string scene = "sn_Stage1") { Level.Awake(scene); }
 
 	[Fact]
 	public void J7_IntroThenDetectorsThenWakeUpGivesTheHud()

@@ -231,10 +231,7 @@ public class MenuTests
 	[Fact]
 	public void J5_LevelSelectShowsSavedProgressAndLoadsLevels()
 	{
-		Play.Begin("sn_Stage1", Build);
-		Play.ThroughDialogue((line, portrait) => { });
-		Play.Until(() => GameObject.Find("Text-Panel") != null, 3);
-		Play.Wake();
+		Level.Awake();
 		foreach (Vector3 cheese in Stage1.CheesePlaces) Play.Lead(cheese);
 		Play.Lead(Stage1.ExitPlace);
 		Play.Until(() => GameObject.Find("Buttons-Panel") != null, 10);

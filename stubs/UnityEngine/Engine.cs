@@ -230,7 +230,7 @@ namespace UnityEngine
 		static void Report(Exception e)
 		{
 			Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
-			errors.Add(e.GetType().Name + ": " + e.Message);
+			errors.Add(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
 		}
 	}
 }

@@ -53,16 +53,17 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object FindObjectOfType(Type type)
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+
+		public static Object[] FindObjectsOfType(Type type)
 		{
-			foreach (GameObject go in Engine.SceneObjects())
+			List<Object> found = new List<Object>();
+			foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
 			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) return go;
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c)) return c;
+				if (type.IsInstanceOfType(go)) found.Add(go);
+				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c) && !c.destroyed));
 			}
-			return null;
+			return found.ToArray();
 		}
 	}
 
