@@ -59,14 +59,14 @@ public static class Play
 		Engine.Click();
 	}
 
-	/// <summary>Leads the player to a place with the orb held a little ahead of it (or until the seconds run out).</summary>
+	/// <summary>Leads the player to a place with the orb held a little ahead of it (or until it dies, wins or the seconds run out).</summary>
 	public static bool Lead(Vector3 place, float seconds = 10)
 	{
 		return Until(() =>
 		{
 			Vector3 way = place - Player.transform.position;
 			Engine.Point(Player.transform.position + way.normalized * Mathf.Min(way.magnitude, 2f));
-			return Player.state == cs_Player.State.Victory || way.magnitude < 0.1f;
+			return Player.state == cs_Player.State.Victory || Player.state == cs_Player.State.Die || way.magnitude < 0.1f;
 		}, seconds);
 	}
 }

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Jobs J16, J17 and J23 to J27: replay levels, detectors and the level's pieces.</summary>
 public class PieceTests
 {
-	static GameObject Piece(string name, Vector3 at, float width, float height, bool trigger, GameObject parent = null)
+	public static GameObject Piece(string name, Vector3 at, float width, float height, bool trigger, GameObject parent = null)
 	{
 		GameObject go = Stage1.Make(name, at, parent);
 		Stage1.Box<BoxCollider2D>(go, width, height, trigger);
@@ -144,12 +144,12 @@ public class PieceTests
 		MinePieces();
 	}
 
-	static void MinePieces()
+	public static void MinePieces()
 	{
 		GameObject blast = Level.Prefab("prefb_MineBlast");
-		Stage1.Box<BoxCollider2D>(blast, 3, 3, true);
+		Stage1.Box<BoxCollider2D>(blast, 4, 4, false);
 		blast.AddComponent<Rigidbody2D>();
-		foreach (Vector3 at in new[] { new Vector3(5.5f, -3, 0), new Vector3(5.5f, -4.2f, 0) })
+		foreach (Vector3 at in new[] { new Vector3(5.5f, -2.5f, 0), new Vector3(3.5f, -4.5f, 0) })
 			Piece("prefb_Mine", at, 0.5f, 0.5f, true).AddComponent<cs_Mines>().explosionRangePF = blast;
 	}
 
@@ -186,7 +186,7 @@ public class PieceTests
 
 		Play.Lead(new Vector3(3, -3.5f, 0));
 		Assert.True(Play.Until(() => GameObject.Find("BubbleOnPlayer") != null, 3.5f));
-		Play.Lead(new Vector3(5.5f, -3, 0));
+		Play.Lead(new Vector3(5.5f, -2.5f, 0));
 		Engine.Step(2);
 		Assert.NotEqual(cs_Player.State.Die, Play.Player.state);
 		Assert.Equal(2, Level.Count("prefb_Mine"));
@@ -274,7 +274,7 @@ public class PieceTests
 		Stage1.Make("prefb_BarrelSpawn", barrel).SetActive(false);
 	}
 
-	static void Fire(Vector3 from, Vector2 velocity)
+	public static void Fire(Vector3 from, Vector2 velocity)
 	{
 		GameObject missile = Piece("Missile", from, 0.4f, 0.2f, false);
 		missile.tag = "Missile";
