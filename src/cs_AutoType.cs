@@ -21,7 +21,6 @@ public class cs_AutoType : MonoBehaviour {
 
     IEnumerator AutoTyping()
     {
-        message = guiText.text;
         guiText.text = string.Empty;
         // One character every 0.02 seconds: a 50-character text takes about one second.
         foreach (char letter in message.ToCharArray())
