@@ -51,13 +51,11 @@ namespace UnityEngine
 		public void Emit(int count) { emitted += count; }
 		public void Clear() { emitted = 0; }
 		public void Stop() { isPlaying = false; }
-		public void Play() { isPlaying = true; }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
 	}
 
 	public class Animator : Behaviour
@@ -165,7 +163,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 
 		public static Camera main
 		{

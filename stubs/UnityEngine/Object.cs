@@ -248,10 +248,6 @@ namespace UnityEngine
 				if (c.methodName == methodName) c.stopped = true;
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in coroutines) c.stopped = true;
-		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -271,7 +267,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -325,7 +320,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRot * Quaternion.Euler(eulerAngles); }
 
 		public Transform FindChild(string name) { return children.FirstOrDefault(c => c.name == name && !c.destroyed); }
-		public Transform Find(string name) { return FindChild(name); }
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 

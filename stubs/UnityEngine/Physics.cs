@@ -72,11 +72,6 @@ namespace UnityEngine
 			return best;
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{
-			return Raycast(origin, direction, distance, -1);
-		}
-
 		/// <summary>One physics step: bodies move by their velocity, then contacts are reported.</summary>
 		internal static void Step()
 		{

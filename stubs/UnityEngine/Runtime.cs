@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return held.Contains(k) && !before.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return !held.Contains(k) && before.Contains(k); }
-		public static bool GetMouseButton(int b) { return GetKey(Button(b)); }
 		public static bool GetMouseButtonDown(int b) { return GetKeyDown(Button(b)); }
 		public static bool GetMouseButtonUp(int b) { return GetKeyUp(Button(b)); }
 
@@ -69,7 +68,6 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get { return Engine.level; } }
 		public static string loadedLevelName { get { return Engine.level < 0 ? "" : Engine.scenes[Engine.level]; } }
-		public static int levelCount { get { return Engine.scenes.Count; } }
 
 		public static void LoadLevel(int index)
 		{
@@ -106,8 +104,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);
