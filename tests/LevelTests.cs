@@ -8,8 +8,6 @@ public class LevelTests
 {
 	static cs_Gamecontroller Controller { get { return Play.Find("Temp_GameController").GetComponent<cs_Gamecontroller>(); } }
 
-	static void Awake(string scene = "sn_Stage1") { Level.Awake(scene); }
-
 	[Fact]
 	public void J7_IntroThenDetectorsThenWakeUpGivesTheHud()
 	{
@@ -45,7 +43,7 @@ public class LevelTests
 	[Fact]
 	public void J8_PlayerFollowsTheOrbSleepsWakesGodModeAndCamera()
 	{
-		Awake();
+		Level.Awake();
 		Transform player = Play.Player.transform;
 		Engine.Point(new Vector3(-1, 0, 0));
 		Engine.Step();
@@ -125,7 +123,7 @@ public class LevelTests
 	[Fact]
 	public void J10_HudSlidesInClockRunsInPlayAndReplayButtonAfterThreeDeaths()
 	{
-		Awake();
+		Level.Awake();
 		Engine.Step(2);
 		Transform hud = Play.Find("HUD-Panel").transform;
 		Assert.True(hud.position.y > 8);
@@ -167,7 +165,7 @@ public class LevelTests
 	[Fact]
 	public void J11_PlayerTakesACheese()
 	{
-		Awake();
+		Level.Awake();
 		GameObject cheese = GameObject.Find("prefb_Cheese");
 		Assert.Equal("mozzarella", cheese.GetComponent<SpriteRenderer>().sprite.name);
 		Engine.Point(Stage1.CheesePlaces[0]);
@@ -183,7 +181,7 @@ public class LevelTests
 	[Fact]
 	public void J12_CheckPointsTurnRedAndTheReloadedLevelStartsThere()
 	{
-		Awake();
+		Level.Awake();
 		GameObject[] points = GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "prefb_CheckPoint").ToArray();
 		Play.Lead(Stage1.CheckPointPlaces[0]);
 		Assert.True(cs_Gamecontroller.checkPoint);
@@ -205,7 +203,7 @@ public class LevelTests
 	[Fact]
 	public void J13_DeathReloadsTheLevelButNotInGodMode()
 	{
-		Awake();
+		Level.Awake();
 		Engine.Run(1);
 		cs_Player ched = Play.Player;
 		ched.state = cs_Player.State.Die;
@@ -232,7 +230,7 @@ public class LevelTests
 	[Fact]
 	public void J14_ExitGivesResultsAndSavesProgress()
 	{
-		Awake();
+		Level.Awake();
 		Play.Lead(Stage1.CheesePlaces[0]);
 		Play.Lead(Stage1.CheesePlaces[1]);
 		Play.Lead(Stage1.ExitPlace);
@@ -259,7 +257,7 @@ public class LevelTests
 	[Fact]
 	public void J14_NextLevelAfterStage14IsRefusedWithoutThirtyThreeCheeses()
 	{
-		Awake("sn_Stage14");
+		Level.Awake("sn_Stage14");
 		Play.Lead(Stage1.ExitPlace);
 		Assert.True(Play.Until(() => Play.Find("Buttons-Panel") != null, 10));
 		Assert.Equal("Great!", Play.Text("final-text"));
@@ -275,7 +273,7 @@ public class LevelTests
 	[Fact]
 	public void J15_EscapePausesAndResumeResumes()
 	{
-		Awake();
+		Level.Awake();
 		Engine.Tap(KeyCode.Escape);
 		Assert.NotNull(Play.Find("Pause Panel"));
 		Assert.False(Controller.hiddenPause);
