@@ -105,7 +105,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
 
         // Only stages up to the saved progression are redrawn as unlocked; later buttons keep
         // their scene or relocked look.
-        for (int array = 0; array < cs_ArrayPrefs.LoadLevelProg(); array++)
+        for (int array = 0; array < cs_ArrayPrefs.LoadLevelProg() && array < buttons_go.Count; array++)
         {
 
             int collectedCount = 0;

@@ -26,8 +26,13 @@ public class cs_Gamecontroller : MonoBehaviour
 
 	void Start()
 	{
+		// A level entered anew (exitBool set by every way in but a death's reload) starts at its own start.
+		if (exitBool)
+			checkPoint = false;
 		exitBool = false;
 		hiddenPause = true;
+		// A restart from the pause and the replay box's buttons load the level with time still stopped.
+		Time.timeScale = 1;
 		// The music resumes where a death left it; an exit resets it to zero.
 		cs_AudioManager.Instance.PlayMusic(BGM, cs_AudioManager.BGMVol, cs_MenuFunctions.bgmTime);
 

@@ -194,6 +194,7 @@ IEnumerator spawnCheeseState()
 						timeSave = 0;
 						timeWatch.transform.position = new Vector3(1, 1, 1);
 						timeWatch.GetComponent<Image>().color = Color.black;
+						targetObject = timeWatch;
 
 					}
 					else

@@ -38,6 +38,16 @@ public class LevelTests
 		Assert.NotNull(Play.Find("HUD-Panel"));
 		Assert.Null(Play.Find("Text-Panel"));
 		Assert.Empty(Engine.errors);
+
+		Play.Begin("sn_Stage23");
+		Engine.Run(1);
+		Engine.Click();
+		Assert.False(cs_Gamecontroller.dialogue);
+		Assert.True(Play.Until(() => Play.Find("Text-Panel") != null, 4));
+		Assert.Equal("Goal: 60 seconds", Play.Text("Time-Text"));
+		Play.Wake();
+		Engine.Run(2);
+		Assert.Equal("58", Play.Text("TimeEstimated"));
 	}
 
 	[Fact]
@@ -198,6 +208,18 @@ public class LevelTests
 		Engine.Run(1.6f);
 		Assert.False(points[1]);
 		Assert.Equal(Stage1.CheckPointPlaces[1], Play.Player.transform.position);
+
+		cs_ArrayPrefs.SaveLevelProg(2);
+		Engine.Tap(KeyCode.Escape);
+		Play.Find("Main Menu").GetComponent<Button>().onClick.Invoke();
+		Engine.Step();
+		Play.Find("MainMenuController").GetComponent<cs_MenuFunctions>().cfmWindow("LevelSel");
+		Play.Find("MainMenuController").GetComponent<cs_MenuFunctions>().Clicked();
+		Engine.Step(2);
+		Play.Find("Level 2").GetComponent<Button>().onClick.Invoke();
+		Engine.Step(2);
+		Assert.Equal("sn_Stage2", Application.loadedLevelName);
+		Assert.Equal(Stage1.PlayerStart, Play.Player.transform.position);
 	}
 
 	[Fact]
@@ -251,6 +273,19 @@ public class LevelTests
 		Play.Find("Next Level").GetComponent<Button>().onClick.Invoke();
 		Engine.Step();
 		Assert.Equal("sn_Stage2", Application.loadedLevelName);
+		Assert.Empty(Engine.errors);
+
+		Engine.Step();
+		Play.ThroughDialogue((line, portrait) => { });
+		Play.Until(() => Play.Find("Text-Panel") != null, 3);
+		Play.Wake();
+		Engine.Step(2);
+		Assert.True(Play.Until(() => Play.Text("TimeEstimated") == "Gone", 6));
+		Play.Lead(new Vector3(-5, -2.5f, 0));
+		Play.Lead(new Vector3(6, -2.5f, 0));
+		Play.Lead(Stage1.ExitPlace);
+		Assert.True(Play.Until(() => Play.Find("Buttons-Panel") != null, 10));
+		Assert.Equal("Try Harder!", Play.Text("final-text"));
 		Assert.Empty(Engine.errors);
 	}
 

@@ -183,6 +183,11 @@ public class MenuTests
 		Assert.Equal("Credits", Application.loadedLevelName);
 		Assert.Empty(Engine.errors);
 
+		Level.Awake();
+		Engine.Tap(KeyCode.Escape);
+		Click("Restart");
+		Assert.True(Play.Until(() => cs_Gamecontroller.introAnimationEnded, 4));
+
 		Engine.Start(Scenes.List, Build, "sn_MainMenu");
 		Press("Quit");
 		Assert.True(Engine.QuitRequested);
@@ -278,6 +283,13 @@ public class MenuTests
 		Click("Level 9");
 		Engine.Step();
 		Assert.Equal("sn_Stage9", Application.loadedLevelName);
+		Assert.Empty(Engine.errors);
+
+		Engine.Start(Scenes.List, Build, "sn_MainMenu");
+		cs_ArrayPrefs.SaveLevelProg(31);
+		Press("LevelSel");
+		Engine.Step();
+		Assert.Equal("30", Child("Level 30", "Text").GetComponent<Text>().text);
 		Assert.Empty(Engine.errors);
 	}
 

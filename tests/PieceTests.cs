@@ -69,10 +69,18 @@ public class PieceTests
 		Assert.False(orb);
 		Assert.Equal("sn_Auto1", Application.loadedLevelName);
 		Assert.False(cs_Gamecontroller.introEnded);
-		Engine.Click(1);
-		GameObject.Find("Back To Level").GetComponent<Button>().onClick.Invoke();
+		Engine.Run(3.3f);
+		Play.Wake();
+		orb = GameObject.FindWithTag("LightOrb").transform;
+		Engine.Run(1);
+		Assert.InRange(orb.position.x, -2.1f, -1.9f);
+		Assert.True(Play.Until(() => Time.timeScale == 0, 10));
 		Engine.Step();
+		GameObject.Find("Back To Level").GetComponent<Button>().onClick.Invoke();
+		Engine.Step(2);
 		Assert.Equal("sn_Stage1", Application.loadedLevelName);
+		Play.Wake();
+		Assert.True(Play.Until(() => GameObject.Find("HUD-Panel") != null, 1));
 		Assert.Empty(Engine.errors);
 	}
 
