@@ -288,6 +288,10 @@ public class HazardTests
 		Play.Lead(new Vector3(0, -4, 0));
 		Assert.Equal(cs_Player.State.Die, Play.Player.state);
 		Assert.Empty(Engine.errors);
+
+		Level.Awake("sn_Stage1", () => PieceTests.Piece("prefb_SweepingGun", new Vector3(-4, 1.6f, 0), 3.4f, 0.3f, true).AddComponent<cs_SweepingGun>().Towards = cs_SweepingGun.wardDirection.Down);
+		Assert.True(Play.Until(() => Play.Player.state == cs_Player.State.Die, 4));
+		Assert.Equal(new Vector3(-4, 0, 0), Play.Player.transform.position);
 	}
 
 	public static void CatPieces()

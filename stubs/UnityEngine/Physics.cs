@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not the real engine): plain axis-aligned boxes, contacts and raycasts.
+// Stand-in for the Unity engine (not the real engine): plain boxes, turned by their z rotation for contacts, axis-aligned for raycasts.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -21,6 +21,36 @@ namespace UnityEngine
 			Vector2 h = new Vector2(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y)) / 2f;
 			min = c - h;
 			max = c + h;
+		}
+
+		/// <summary>The box turned by the object's z rotation: its centre, its two unit axes and its half size along them.</summary>
+		internal Turned Turn()
+		{
+			Vector3 s = transform.lossyScale;
+			Quaternion turn = Quaternion.Euler(0, 0, transform.eulerAngles.z);
+			return new Turned
+			{
+				centre = transform.position + turn * new Vector3(offset.x * s.x, offset.y * s.y, 0),
+				u = turn * Vector3.right,
+				v = turn * Vector3.up,
+				half = new Vector2(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y)) / 2f
+			};
+		}
+	}
+
+	internal struct Turned
+	{
+		public Vector2 centre, u, v, half;
+
+		/// <summary>Half the box's width along an axis.</summary>
+		public float Reach(Vector2 axis) { return half.x * Mathf.Abs(Vector3.Dot(u, axis)) + half.y * Mathf.Abs(Vector3.Dot(v, axis)); }
+
+		/// <summary>Separating axes: two boxes overlap unless they lie apart along one of their four axes.</summary>
+		public bool Overlaps(Turned o)
+		{
+			foreach (Vector2 axis in new[] { u, v, o.u, o.v })
+				if (Mathf.Abs(Vector3.Dot(o.centre - centre, axis)) >= Reach(axis) + o.Reach(axis)) return false;
+			return true;
 		}
 	}
 
@@ -78,6 +108,7 @@ namespace UnityEngine
 			foreach (Rigidbody2D rb in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
 				rb.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
 			List<Collider2D> all = Engine.Colliders().ToList();
+			List<Turned> boxes = all.Select(c => c.Turn()).ToList();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
@@ -85,9 +116,7 @@ namespace UnityEngine
 					Collider2D a = all[i], b = all[j];
 					if (a.gameObject == b.gameObject) continue;
 					if (!a.GetComponent<Rigidbody2D>() && !b.GetComponent<Rigidbody2D>()) continue;
-					a.Box(out Vector2 amin, out Vector2 amax);
-					b.Box(out Vector2 bmin, out Vector2 bmax);
-					if (amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y) now.Add((a, b));
+					if (boxes[i].Overlaps(boxes[j])) now.Add((a, b));
 				}
 			foreach ((Collider2D a, Collider2D b) in now)
 				Report(a, b, contacts.Contains((a, b)) ? "Stay" : "Enter");
