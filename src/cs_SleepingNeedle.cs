@@ -59,6 +59,7 @@ public class cs_SleepingNeedle : MonoBehaviour {
 			Instantiate(gSmokePuff, collisionVar.gameObject.transform.position, Quaternion.identity);
 
 			Destroy(this.gameObject);
+			cs_TriShooter.needleCount--;
 			cs_Singleton<cs_AudioManager>.Instance.Play (needleExplodeSfx, cs_AudioManager.SFXVol);
 		}
 

@@ -380,6 +380,17 @@ public class HazardTests
 		Assert.True(Play.Until(() => Play.Player.state == cs_Player.State.Sleep, 2));
 		Assert.True(Play.Player.asleep);
 		Assert.True(Play.Until(() => Level.Count("prefb_Puff(Clone)") >= 5, 3.1f));
+
+		List<float> volleys = new List<float>();
+		int count = cs_TriShooter.needleCount;
+		Play.Until(() =>
+		{
+			if (cs_TriShooter.needleCount > count) volleys.Add(Time.time);
+			count = cs_TriShooter.needleCount;
+			return false;
+		}, 24);
+		Assert.True(volleys.Count >= 7);
+		for (int i = 1; i < volleys.Count; i++) Assert.InRange(volleys[i] - volleys[i - 1], 2.9f, 3.2f);
 		Assert.Empty(Engine.errors);
 	}
 }
