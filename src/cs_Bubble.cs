@@ -39,7 +39,7 @@ public class cs_Bubble : MonoBehaviour
 
 	/// <summary>
 	/// Touching a player-carried bubble removes this free bubble and doubles the carried bubble's
-	/// size while it is below four times full scale, so it grows 1, 2, 4 and then stops.
+	/// size while the doubled size stays within four times full scale, so it grows 1, 2, 4 and then stops.
 	/// </summary>
 	void OnTriggerEnter2D (Collider2D colliderVar) 
 	{
@@ -48,7 +48,7 @@ public class cs_Bubble : MonoBehaviour
 			Destroy(gameObject);
 			Vector3 newScaleValue;
 			Vector3 playerscalevector = colliderVar.gameObject.transform.localScale;
-			if (playerscalevector.x < maximumScale*4)
+			if (playerscalevector.x * 2 <= maximumScale*4)
 			{
 				newScaleValue = colliderVar.gameObject.transform.localScale;
 				newScaleValue.x = newScaleValue.y *= 2;

@@ -186,6 +186,7 @@ public class PieceTests
 		Assert.InRange(shield.localScale.x, 1.98f, 2f);
 		Assert.True(Play.Until(() => shield.localScale.x > 3.9f, 5));
 		Assert.InRange(shield.localScale.x, 3.96f, 4f);
+		Assert.False(Play.Until(() => shield.localScale.x > 4.1f, 3.5f));
 
 		Play.Lead(new Vector3(0.5f, -3, 0));
 		Engine.Step();
