@@ -87,6 +87,7 @@ public class cs_LaserTurretV3 : MonoBehaviour
         line.SetVertexCount(segments + 1);
         line.SetWidth(0.15f, 0.15f);
         line.useWorldSpace = false;
+        CreatePoints();
 
         // One segment per mirror plus the first ray, e.g. 3 mirrors give 4 segments. Mirrors
         // spawned later are not counted.

@@ -81,6 +81,7 @@ public class cs_StaticMissileTurret : MonoBehaviour
 		line.SetVertexCount (segments + 1);
 		line.SetWidth (.15f,.15f);
 		line.useWorldSpace = false;
+		CreatePoints ();
 		line.enabled = false;
 		// begin
 		NextState ();//Begin State.

@@ -44,6 +44,12 @@ public class HazardTests
 		Assert.Equal(cs_Player.State.Sleep, Play.Player.state);
 		Assert.Equal(cs_StaticMissileTurret.AimBotState.Idle, Turret.aiMBotState);
 		Assert.Equal(Color.white, TurretColour);
+		Engine.Mouse(1, true);
+		Engine.Step();
+		Assert.True(Turret.GetComponent<LineRenderer>().enabled);
+		Assert.All(Turret.GetComponent<LineRenderer>().positions, point => Assert.Equal(5, point.magnitude, 3));
+		Engine.Mouse(1, false);
+		Engine.Step();
 
 		Engine.Point(new Vector3(3, 0.5f, 0));
 		Engine.Step(2);
@@ -169,6 +175,7 @@ public class HazardTests
 		Engine.Mouse(1, true);
 		Engine.Step();
 		Assert.True(v1.GetComponent<LineRenderer>().enabled && GameObject.Find("prefb_LaserTurretV3").GetComponent<LineRenderer>().enabled);
+		Assert.All(GameObject.Find("prefb_LaserTurretV3").GetComponent<LineRenderer>().positions, point => Assert.Equal(6, point.magnitude, 3));
 		Engine.Mouse(1, false);
 		Engine.Step();
 		Assert.False(v1.GetComponent<LineRenderer>().enabled);
