@@ -52,8 +52,8 @@ public class cs_CameraShake : MonoBehaviour {
             y *= magnitude * damper;
 			
            
-			//Set Camera position based on x and y positions.
-            Camera.main.transform.position = new Vector3( x, y, originalCamPos.z);
+			//Set Camera position offset by x and y from where it was.
+            Camera.main.transform.position = new Vector3( originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
  
             yield return null;
         }

@@ -292,12 +292,13 @@ public class EventTests
 		Assert.Equal(a + 0.1f, fade.color.a, 3);
 
 		Transform cam = Camera.main.transform;
+		cam.position = new Vector3(20, 10, -10);
 		cam.GetComponent<cs_CameraShake>().screenShake();
 		Engine.Step();
-		Assert.NotEqual(new Vector3(0, 0, -10), cam.position);
+		Assert.NotEqual(new Vector3(20, 10, -10), cam.position);
 		Assert.Equal(-10, cam.position.z);
-		Engine.Run(2.1f);
-		Assert.Equal(new Vector3(0, 0, -10), cam.position);
+		Assert.False(Play.Until(() => Mathf.Abs(cam.position.x - 20) > 3 || Mathf.Abs(cam.position.y - 10) > 3, 2.1f));
+		Assert.Equal(new Vector3(20, 10, -10), cam.position);
 	}
 
 	[Fact]
