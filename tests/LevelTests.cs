@@ -213,9 +213,8 @@ public class LevelTests
 		Engine.Tap(KeyCode.Escape);
 		Play.Find("Main Menu").GetComponent<Button>().onClick.Invoke();
 		Engine.Step();
-		Play.Find("MainMenuController").GetComponent<cs_MenuFunctions>().cfmWindow("LevelSel");
-		Play.Find("MainMenuController").GetComponent<cs_MenuFunctions>().Clicked();
-		Engine.Step(2);
+		MenuTests.Press("LevelSel");
+		Engine.Step();
 		Play.Find("Level 2").GetComponent<Button>().onClick.Invoke();
 		Engine.Step(2);
 		Assert.Equal("sn_Stage2", Application.loadedLevelName);

@@ -92,7 +92,7 @@ public class MenuTests
 
 	static cs_MenuFunctions Menu { get { return GameObject.Find("MainMenuController").GetComponent<cs_MenuFunctions>(); } }
 
-	static void Press(string type)
+	public static void Press(string type)
 	{
 		Menu.cfmWindow(type);
 		Menu.Clicked();
