@@ -35,7 +35,7 @@ public class FADERBEHAVIOUR : MonoBehaviour {
 				{
 					newAlpha.a += 0.01f;
 				}
-				else
+				else if(newAlpha.a > 0)
 				{
 					newAlpha.a -= 0.01f;
 				}		

@@ -200,6 +200,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
             cs_Gamecontroller.introAnimationEnded = false;
             cs_Gamecontroller.exitBool = true;
             Application.LoadLevel(toLoad); ;
+            return;
         }
 
         isCheeseAvail = true;

@@ -27,6 +27,7 @@ public class cs_LevelCfm : MonoBehaviour {
 		//progression
 		
 		levelStatus = false;
+		cheeseProgPanel.SetActive(false);
 		//collectible
 		cheeseInt = new int[3];
 		for (int i = 0; i < 3; i++)
@@ -91,6 +92,8 @@ public class cs_LevelCfm : MonoBehaviour {
         if (cs_FuncLevelSelect.totalCollectedCheese < toFind)
         {
             levelStatus = false;
+            unlockedPanel.SetActive(false);
+            lockedPanel.SetActive(true);
             cheeseProgPanel.SetActive(true);
 
             cheeseProgPanel.GetComponent<Text>().text = "Collect " + toFind + " cheese! \n" +

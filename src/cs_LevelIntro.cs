@@ -69,8 +69,8 @@ public class cs_LevelIntro : MonoBehaviour
 		{ 				
 			AnimatorStateInfo currentBaseState = anim.GetCurrentAnimatorStateInfo(0);	
 			// Once the timer runs out, Move runs every frame while the state stays animationWait,
-			// pushing the overlay up 60 units each time.
-			if(timeTilEnd <= 0.0f )
+			// pushing the overlay up 60 units each time, unless a tap has already moved it.
+			if(timeTilEnd <= 0.0f && !stopAnimation)
 			{
 				Move();
 				cs_Gamecontroller.introAnimationEnded = true; //Flag for animations done.
@@ -154,7 +154,7 @@ public class cs_LevelIntro : MonoBehaviour
 			Move();
 			stopAnimation = true;
 			// StopCoroutine by name does not stop a coroutine started from an IEnumerator, so this
-			// call has no effect on the running wait.
+			// call has no effect on the running wait; stopAnimation keeps it from moving again.
 			StopCoroutine("animationWaitState");
 			cs_Gamecontroller.introAnimationEnded = true;
 		}

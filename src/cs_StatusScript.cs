@@ -119,7 +119,7 @@ public class cs_StatusScript : MonoBehaviour
 		fadeValue = 0f;
 		foreach(Transform child in transform)
 		{
-			if(GetComponent<Image>() != null)
+			if(child.GetComponent<Image>() != null)
 			{
 				child.GetComponent<Image>().color = new Color(child.GetComponent<Image>().color.r, child.GetComponent<Image>().color.g, child.GetComponent<Image>().color.b, 0f);
 			}
@@ -148,7 +148,7 @@ IEnumerator spawnPanelState()
 
 			foreach(Transform child in transform)
 			{
-				if(GetComponent<Image>() != null)
+				if(child.GetComponent<Image>() != null)
 				{
 					child.GetComponent<Image>().color = new Color(child.GetComponent<Image>().color.r, child.GetComponent<Image>().color.g, child.GetComponent<Image>().color.b, fadeValue);
 				}
@@ -192,7 +192,7 @@ IEnumerator spawnCheeseState()
 					if(timeRec <= 0)
 					{
 						timeSave = 0;
-						timeWatch.transform.position = new Vector3(1, 1, 1);
+						timeWatch.transform.localScale = new Vector3(1, 1, 1);
 						timeWatch.GetComponent<Image>().color = Color.black;
 						targetObject = timeWatch;
 

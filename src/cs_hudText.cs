@@ -20,7 +20,7 @@ public class cs_hudText : MonoBehaviour
 		if(GameObject.Find("Prefb_AutoOverlay") == null)
 		{
 			// The level time must parse as a float, e.g. "45" or "12.5", or Parse throws.
-			currentTime = float.Parse(cs_XMLReader.Instance.GetTime(Application.loadedLevelName));
+			currentTime = float.Parse(cs_XMLReader.Instance.GetTime(Application.loadedLevelName), System.Globalization.CultureInfo.InvariantCulture);
 			CheckAutoButton();
 
 			// The replay button appears only after three or more deaths and when an auto scene

@@ -318,6 +318,12 @@ public class MenuTests
 		Assert.Equal("50", GameObject.Find("Score Text").GetComponent<Text>().text);
 		Assert.Equal(Color.white, GameObject.Find("Cheese1").GetComponent<Image>().color);
 		Assert.Equal(Color.black, GameObject.Find("Cheese2").GetComponent<Image>().color);
+
+		cs_ArrayPrefs.SaveLevelProg(15);
+		Click("Level 15");
+		card.UponClicked();
+		Assert.Null(GameObject.Find("Unlocked Panel"));
+		Assert.NotNull(GameObject.Find("Locked Panel"));
 		Assert.Empty(Engine.errors);
 	}
 }
