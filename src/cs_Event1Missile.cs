@@ -102,6 +102,9 @@ public class cs_Event1Missile : cs_Missile
 
         foreach (GameObject availableObj in gamObjsArray)
         {
+            if (availableObj == null)
+                continue;
+
             var distance = availableObj.transform.position - transform.position;
 
             // && binds tighter than ||, so the orb needs sqrMagnitude under 40 (about 6.3 units)

@@ -21,7 +21,7 @@ public class cs_Missile : MonoBehaviour
     {
         tmpMissileLtime = missileLifeTime;
         // Both targets are looked up once, here; if either is missing at spawn time,
-        // searchNDestroy reads a null entry.
+        // searchNDestroy skips its null entry.
         gamObjsArray[0] = GameObject.FindWithTag("Player");
         gamObjsArray[1] = GameObject.Find("prefb_LightOrb");
     }
@@ -89,6 +89,9 @@ public class cs_Missile : MonoBehaviour
         {
             foreach (GameObject searchPlayer in gamObjsArray)
             {
+				if (searchPlayer == null)
+					continue;
+
 				float distance = (searchPlayer.transform.position - transform.position).sqrMagnitude;
 
 				// The orb is chased at any distance, but the player only inside the detection

@@ -21,9 +21,8 @@ public class cs_NetTest : MonoBehaviour {
 
     void Update()
     {
-        // Uses fixedDeltaTime inside Update, so the step is fixed per frame rather than tied to
-        // frame time.
-        float step = speed * Time.fixedDeltaTime;
+        // Scaled by frame time, so the net returns at the same speed at any frame rate.
+        float step = speed * Time.deltaTime;
 
         if (collided == false)
         {

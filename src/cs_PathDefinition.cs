@@ -62,20 +62,20 @@ public class cs_PathDefinition : MonoBehaviour
 
             startingPoint += direction;
 
-            // At either end the direction reverses and the index is clamped, e.g. with 3 points:
+            // At either end the direction reverses and the index steps back, e.g. with 3 points:
             // 0,1,2,1,0,1.
             if (startingPoint < 0)
             {
                 direction = 1;
                 antiClockwise = false;
-                startingPoint = 0;
+                startingPoint = 1;
             }
 
             else if (startingPoint >= points.Length)
             {
                 direction = -1;
                 antiClockwise = true;
-                startingPoint = points.Length - 1;
+                startingPoint = points.Length - 2;
 
             }
 
@@ -133,12 +133,16 @@ public class cs_PathDefinition : MonoBehaviour
 
             yield return points[startingPoint];
 
-            // speed needs at least as many entries as points. This path only wraps forward, so a
-            // negative direction would leave the array.
+            // speed needs at least as many entries as points. The index wraps around at either
+            // end, as in GetPathLoop.
             currentSpeed = speed[startingPoint];
 
               startingPoint += direction;
-            if (startingPoint >= points.Length)
+            if (startingPoint < 0)
+            {
+                startingPoint = points.Length - 1;
+            }
+            else if (startingPoint >= points.Length)
             {
                 startingPoint = 0;
 

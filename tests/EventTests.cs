@@ -151,6 +151,7 @@ public class EventTests
 		Level.Awake("sn_Stage10", TrapPieces);
 		GameObject trap = GameObject.Find("prefb_Event1Trigger");
 		GameObject warning = trap.transform.FindChild("Warning-Text").gameObject, eventText = trap.transform.FindChild("Event-Text").gameObject;
+		GameObject.Find("prefb_Event1Target").SetActive(false);
 		warning.SetActive(true);
 		eventText.SetActive(true);
 		Engine.Step();
@@ -167,6 +168,9 @@ public class EventTests
 		Engine.Run(2.4f);
 		Assert.False(warning || eventText);
 		Assert.All(trap.GetComponentsInChildren<cs_Event1MissileTurret>(), t => Assert.Equal(cs_Event1MissileTurret.AimBotState.Attack, t.aiMBotState));
+		Engine.Run(1);
+		Assert.NotNull(GameObject.Find("Event1Miss"));
+		Assert.Empty(Engine.errors);
 	}
 
 	static void Ending(string scene)

@@ -74,6 +74,8 @@ public class HazardTests
 		Assert.NotNull(GameObject.Find("prefb_Explosion(Clone)"));
 
 		Engine.Point(new Vector3(3, 0.5f, 0));
+		GameObject player = Play.Player.gameObject;
+		player.SetActive(false);
 		Assert.True(Play.Until(() => GameObject.Find("homingMiss") != null, 2));
 		first = GameObject.Find("homingMiss");
 		Engine.Point(new Vector3(0, 4.5f, 0));
@@ -81,6 +83,7 @@ public class HazardTests
 		Assert.True(first);
 		Engine.Run(0.2f);
 		Assert.False(first);
+		player.SetActive(true);
 
 		cs_Gamecontroller.exitBool = true;
 		Engine.Step(2);

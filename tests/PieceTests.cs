@@ -81,6 +81,17 @@ public class PieceTests
 		Assert.Equal("sn_Stage1", Application.loadedLevelName);
 		Play.Wake();
 		Assert.True(Play.Until(() => GameObject.Find("HUD-Panel") != null, 1));
+
+		Play.Begin("sn_Auto1", scene =>
+		{
+			Replay(scene);
+			if (scene == "sn_Auto1") GameObject.Find("Replay-Path").GetComponent<cs_PathDefinition>().antiClockwise = true;
+		});
+		cs_Gamecontroller.dialogue = false;
+		Engine.Run(3.3f);
+		Play.Wake();
+		Engine.Run(1);
+		Assert.InRange(GameObject.FindWithTag("LightOrb").transform.position.x, -2.1f, -1.9f);
 		Assert.Empty(Engine.errors);
 	}
 
