@@ -17,8 +17,8 @@ public class cs_Laser : MonoBehaviour {
 
     void Update()
     {
-        // 1 << maskLayer shifts by the mask's bit value, not by a layer index.
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, -transform.right, laserLength, 1 << maskLayer); 
+        // Only colliders on the layers in maskLayer are hit.
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, -transform.right, laserLength, maskLayer); 
 
         // With no hit, hit.point is zero, so this distance is only used when a collider was hit.
         float dist = Vector2.Distance(transform.position, hit.point);

@@ -126,7 +126,7 @@ public class cs_LaserTurret : MonoBehaviour {
                 isLockOn = false;
                 if (isGuard)
                 {
-                    Quaternion lookRot = Quaternion.FromToRotation(Vector2.right, guardPos);
+                    Quaternion lookRot = Quaternion.Euler(guardPos);
                     transform.rotation = Quaternion.Lerp(transform.rotation, lookRot, Time.deltaTime * trackingSpeed);
                 }
             }

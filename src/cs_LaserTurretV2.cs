@@ -136,8 +136,9 @@ public class cs_LaserTurretV2 : MonoBehaviour
         for (int i = 0; i < numOfReflections; ++i)
         {
 
-            // Same 1 << maskLayer shift as cs_Laser.
-            RaycastHit2D hit = Physics2D.Raycast(startPosition, startDir, laserLength,1 << maskLayer);
+            // Same layer mask as cs_Laser. The cast starts just past startPosition, so a ray leaving
+            // a mirror does not hit that mirror again at once.
+            RaycastHit2D hit = Physics2D.Raycast(startPosition + startDir * 0.01f, startDir, laserLength, maskLayer);
                                                                                                                                                                                                
 
 
@@ -244,7 +245,7 @@ public class cs_LaserTurretV2 : MonoBehaviour
                 isLockOn = false;
                 if (isGuard)
                 {
-                    Quaternion lookRot = Quaternion.FromToRotation(Vector2.right, guardPos);
+                    Quaternion lookRot = Quaternion.Euler(guardPos);
                     transform.rotation = Quaternion.Lerp(transform.rotation, lookRot, Time.deltaTime * turretSpeed);
                 }
             }

@@ -156,12 +156,12 @@ public class cs_LaserTurretV3 : MonoBehaviour
             if (transform.eulerAngles.z >= 90 && transform.eulerAngles.z <= 270)
             {
                 localScale.y = -0.9f;
-                quat.y = 180;
+                quat = Quaternion.Euler(quat.eulerAngles.x, 180, quat.eulerAngles.z);
             }
             else
             {
                 localScale.y = 0.9f;
-                quat.y = 0;
+                quat = Quaternion.Euler(quat.eulerAngles.x, 0, quat.eulerAngles.z);
             }
 
             transform.localScale = localScale;
@@ -193,9 +193,9 @@ public class cs_LaserTurretV3 : MonoBehaviour
 
         for (int i = 0; i < numOfReflections; i++)
         {
-            // The mask is built by shifting 1 by the LayerMask value, so maskLayer is used as a
-            // layer index here, not as a mask.
-            hit = Physics2D.Raycast(startPosition, dir, laserLength, 1 << maskLayer);
+            // Only colliders on the layers in maskLayer are hit. The cast starts just past
+            // startPosition, so a ray leaving a mirror does not hit that mirror again at once.
+            hit = Physics2D.Raycast(startPosition + dir * 0.01f, dir, laserLength, maskLayer);
 
 
             if (hit.collider != null && hit.collider)
@@ -333,7 +333,7 @@ public class cs_LaserTurretV3 : MonoBehaviour
                 isLockOn = false;
                 if (isGuard)
                 {
-                    Quaternion rot = Quaternion.FromToRotation(Vector2.right, guardPos);
+                    Quaternion rot = Quaternion.Euler(guardPos);
 
                     transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * turretSpeed);
                 }

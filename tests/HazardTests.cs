@@ -143,6 +143,7 @@ public class HazardTests
 		timed.laserDelay = 0.5f;
 		timed.laserCoolDownTimer = 1;
 		timed.goMissileExplosion = Explosion();
+		timed.maskLayer = 1;
 		PieceTests.Piece("prefb_Mirror", new Vector3(0, -5, 0), 4, 1, false).tag = "Mirror";
 		PieceTests.Piece("Blocker", new Vector3(-3, -3.6f, 0), 0.5f, 0.5f, false);
 
@@ -154,6 +155,7 @@ public class HazardTests
 		tracker.laserStartDir = new Vector3(1, 0, 0);
 		tracker.laserSource = v3.transform;
 		tracker.masterLaser = beam;
+		tracker.maskLayer = 1;
 		tracker.sparkCollisionPoint = sparks.GetComponent<ParticleSystem>();
 		tracker.laserChargeUp = Stage1.Make("Charge", v3).AddComponent<ParticleSystem>();
 		tracker.body = Stage1.Make("Body", v3);
@@ -163,6 +165,7 @@ public class HazardTests
 
 		GameObject laser = Stage1.Make("prefb_Laser", new Vector3(6.5f, 4.6f, 0));
 		laser.AddComponent<cs_Laser>().goMissileExplosion = Explosion();
+		laser.GetComponent<cs_Laser>().maskLayer = 1;
 		laser.AddComponent<cs_LaserEffect>();
 		PieceTests.Piece("prefb_Beam", new Vector3(-6, -4.5f, 0), 1, 1, true).AddComponent<cs_LaserBeam>();
 	}
@@ -191,6 +194,11 @@ public class HazardTests
 		Animator cat = GameObject.Find("prefb_LaserCat").GetComponent<Animator>();
 		Assert.True(cat.GetBool("detectedCheese"));
 		Assert.Equal(-1, cat.transform.localScale.x);
+		cs_LaserTurretV3 tracker = v3.GetComponent<cs_LaserTurretV3>();
+		tracker.LTurretState = cs_LaserTurretV3.LaserTurretState.SpinMode;
+		Engine.Step();
+		Assert.True((tracker.body.transform.right - Vector3.right).magnitude < 0.05f && (tracker.body.transform.up + Vector3.up).magnitude < 0.05f);
+		tracker.LTurretState = cs_LaserTurretV3.LaserTurretState.TrackMode;
 		Engine.Point(new Vector3(-4, -4, 0));
 		Engine.Run(0.5f);
 		Assert.False(cs_LaserTurretV3.isLockOn);
@@ -205,6 +213,15 @@ public class HazardTests
 		Assert.Equal(new[] { -1f, 0f, -1f }, beam);
 		LineRenderer width = GameObject.Find("prefb_Laser").GetComponent<LineRenderer>();
 		Assert.Equal(0.1f * Mathf.Sin(Time.fixedTime * 5), width.startWidth, 4);
+
+		cs_LaserTurret spinner = v1.GetComponent<cs_LaserTurret>();
+		spinner.LTurretState = cs_LaserTurret.LaserTurretState.TrackMode;
+		timed.LTurretState = cs_LaserTurretV2.LaserTurretState.TrackMode;
+		spinner.isGuard = timed.isGuard = tracker.isGuard = true;
+		Engine.Point(new Vector3(5, -4, 0));
+		Engine.Run(1.5f);
+		Vector3 guard = new Vector3(Mathf.Cos(70 * Mathf.Deg2Rad), Mathf.Sin(70 * Mathf.Deg2Rad), 0);
+		Assert.All(new[] { v1, timed.transform, v3 }, t => Assert.True((t.right - guard).magnitude < 0.02f));
 		Assert.Empty(Engine.errors);
 	}
 
