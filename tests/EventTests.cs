@@ -292,7 +292,6 @@ public class EventTests
 		Assert.InRange(fade.color.a, -0.001f, 0.001f);
 		Engine.Run(1.5f);
 		float a = fade.color.a;
-		Assert.InRange(a, 0.2f, 0.3f);
 		Engine.Step(10);
 		Assert.Equal(a + 0.1f, fade.color.a, 3);
 

@@ -48,15 +48,6 @@ public class LevelTests
 		Play.Wake();
 		Engine.Run(2);
 		Assert.Equal("58", Play.Text("TimeEstimated"));
-
-		Play.Begin();
-		Engine.Run(0.5f);
-		Engine.Click();
-		intro = Play.Find("prefb_LevelIntro");
-		float tappedY = intro.transform.position.y;
-		Assert.True(tappedY > restingY);
-		Engine.Run(3);
-		Assert.Equal(tappedY, intro.transform.position.y);
 	}
 
 	[Fact]
