@@ -164,8 +164,9 @@ public class HazardTests
 		cat.AddComponent<cs_LaserCat>();
 
 		GameObject laser = Stage1.Make("prefb_Laser", new Vector3(6.5f, 4.6f, 0));
-		laser.AddComponent<cs_Laser>().goMissileExplosion = Explosion();
-		laser.GetComponent<cs_Laser>().maskLayer = 1;
+		cs_Laser straight = laser.AddComponent<cs_Laser>();
+		straight.goMissileExplosion = Explosion();
+		straight.maskLayer = 1;
 		laser.AddComponent<cs_LaserEffect>();
 		PieceTests.Piece("prefb_Beam", new Vector3(-6, -4.5f, 0), 1, 1, true).AddComponent<cs_LaserBeam>();
 	}
