@@ -132,9 +132,9 @@ public class cs_Event1Missile : cs_Missile
     {
         var pos = this.transform.position;
 
-		var egzpl = Instantiate (ExplosionPF, pos, Quaternion.identity) as GameObject;
-        egzpl.name = "Explosion";
-        egzpl.transform.parent = gameObject.transform.parent;
+		var explosion = Instantiate (ExplosionPF, pos, Quaternion.identity) as GameObject;
+        explosion.name = "Explosion";
+        explosion.transform.parent = gameObject.transform.parent;
         // The missile's parent must carry cs_Event1Trigger, which is told the missile count
         // changed.
         gameObject.transform.parent.GetComponent<cs_Event1Trigger>().UpdateMissileDisplay();

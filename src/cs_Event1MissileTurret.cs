@@ -181,9 +181,9 @@ public class cs_Event1MissileTurret : MonoBehaviour
     {
         if (!dustSpawned)
         {
-            var dus = originalPos;
-            dus.y -= 0.5f;
-            Instantiate(dust, dus, Quaternion.identity);
+            var dustPos = originalPos;
+            dustPos.y -= 0.5f;
+            Instantiate(dust, dustPos, Quaternion.identity);
             dustSpawned = true;
         }
     }

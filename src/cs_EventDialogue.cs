@@ -177,7 +177,7 @@ public class cs_EventDialogue : MonoBehaviour
 		colorArray = cs_XMLReader.Instance.GetLineColor(Application.loadedLevelName, lineType, lineID);
 		currentSprite = cs_XMLReader.Instance.GetImage(Application.loadedLevelName, imageType, lineID);
 
-		int existentialCounter = 0;
+		int i = 0;
 
 
 		// Values other than 0, 1 or 2 leave the previous sprite shown.
@@ -198,7 +198,7 @@ public class cs_EventDialogue : MonoBehaviour
 		foreach (char letter in message.ToCharArray())
 		{
 			//COLORS
-			switch(colorArray[existentialCounter])
+			switch(colorArray[i])
 			{
 			case "white":
 				theText.GetComponent<Text>().text += "<color=white>";
@@ -235,7 +235,7 @@ public class cs_EventDialogue : MonoBehaviour
 				yield return 0;
 			}
 
-			existentialCounter ++;
+			i ++;
 		}
 		typing = false;
 	}

@@ -71,7 +71,7 @@ public class cs_FollowPath : MonoBehaviour
         }
 
         // Position before this frame's move, used to tell which way the object travelled.
-        var flip = transform.position;
+        var lastPosition = transform.position;
 
         if (cs_Gamecontroller.introEnded && !cs_Gamecontroller.dialogue)
         {
@@ -91,26 +91,26 @@ public class cs_FollowPath : MonoBehaviour
             // the scale.
             if (left)
             {
-                if (flip.x < transform.position.x)
+                if (lastPosition.x < transform.position.x)
                 {
                     left = false;
                     right = true;
-                    Vector3 localscale1 = transform.localScale;
-                    localscale1.x *= -1;
-                    transform.localScale = localscale1;
+                    Vector3 localScale = transform.localScale;
+                    localScale.x *= -1;
+                    transform.localScale = localScale;
 
                 }
 
             }
             if (right)
             {
-                if (flip.x > transform.position.x)
+                if (lastPosition.x > transform.position.x)
                 {
                     left = true;
                     right = false;
-                    Vector3 localscale1 = transform.localScale;
-                    localscale1.x *= -1;
-                    transform.localScale = localscale1;
+                    Vector3 localScale = transform.localScale;
+                    localScale.x *= -1;
+                    transform.localScale = localScale;
                 }
 
 

@@ -105,7 +105,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
 
         // Only stages up to the saved progression are redrawn as unlocked; later buttons keep
         // their scene or relocked look.
-        for (int array = 0; array < cs_ArrayPrefs.LoadLevelProg() && array < buttons_go.Count; array++)
+        for (int i = 0; i < cs_ArrayPrefs.LoadLevelProg() && i < buttons_go.Count; i++)
         {
 
             int collectedCount = 0;
@@ -113,7 +113,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 // A cheese slot counts as found only when its saved value is exactly 1.
-                LevelCheese[j] = cs_ArrayPrefs.LoadInfoCollected("sn_Stage" + (array + 1) + "Cheese" + j);
+                LevelCheese[j] = cs_ArrayPrefs.LoadInfoCollected("sn_Stage" + (i + 1) + "Cheese" + j);
             }
 
             for (int k = 0; k < 3; k++)
@@ -131,9 +131,9 @@ public class cs_FuncLevelSelect : MonoBehaviour
 
             // Maps 0..3 found cheeses to 0, 3, 6 or 10 with integer division, e.g. 2 * 10 / 3 = 6;
             // these are the only keys ChangeSprite accepts.
-            buttons_go[array].GetComponent<Image>().overrideSprite = imageSwap.GetComponent<cs_GetImages>().ChangeSprite(collectedCount * 10 / 3);
+            buttons_go[i].GetComponent<Image>().overrideSprite = imageSwap.GetComponent<cs_GetImages>().ChangeSprite(collectedCount * 10 / 3);
 
-            foreach (Transform child in buttons_go[array].transform)
+            foreach (Transform child in buttons_go[i].transform)
             {
 
                 int time;
@@ -144,12 +144,12 @@ public class cs_FuncLevelSelect : MonoBehaviour
                 }
                 if (child.name == "Text")
                 {
-                    child.GetComponent<Text>().text = (array + 1).ToString();
+                    child.GetComponent<Text>().text = (i + 1).ToString();
 
                 }
                 if (child.name == "Stopwatch-Image")
                 {
-                    time = cs_ArrayPrefs.LoadInfoCollected("sn_Stage" + (array + 1) + "Time");
+                    time = cs_ArrayPrefs.LoadInfoCollected("sn_Stage" + (i + 1) + "Time");
                     // Saved time 1 shows a white stopwatch, 2 a yellow one; any other value leaves
                     // the stopwatch as it was.
                     if (time == 1)
@@ -168,10 +168,10 @@ public class cs_FuncLevelSelect : MonoBehaviour
 
 
             // The animation plays only on the highest unlocked stage.
-            if (array + 1 == cs_ArrayPrefs.LoadLevelProg())
+            if (i + 1 == cs_ArrayPrefs.LoadLevelProg())
             {
 
-                buttons_go[array].GetComponent<Animation>().enabled = true;
+                buttons_go[i].GetComponent<Animation>().enabled = true;
 
             }
 

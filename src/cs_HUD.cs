@@ -110,9 +110,9 @@ public class cs_HUD : MonoBehaviour
 			currentCheese.transform.localScale = Vector3.Lerp(currentCheese.transform.localScale, targetScale, 0.2f);
 			
 			// Squared gap on x; under 0.04 means within 0.2 of the target scale.
-			float zeta = Mathf.Pow((currentCheese.transform.localScale.x - targetScale.x),2);
+			float gapSquared = Mathf.Pow((currentCheese.transform.localScale.x - targetScale.x),2);
 			
-			if(zeta < 0.040000003f)
+			if(gapSquared < 0.040000003f)
 			{
 				// The first arrival flips the target to 0.9; the second ends the pulse.
 				if(proceedOn)

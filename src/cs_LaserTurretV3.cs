@@ -348,8 +348,8 @@ public class cs_LaserTurretV3 : MonoBehaviour
     /// </summary>
     void timeTurret()
     {
-        Transform laseryero = transform.FindChild("LaserCharge");
-		laseryero.GetComponent<ParticleSystem>().startLifetime = 2.5f;
+        Transform laserCharge = transform.FindChild("LaserCharge");
+		laserCharge.GetComponent<ParticleSystem>().startLifetime = 2.5f;
 		
 		StartCoroutine ("Delay");
     }
@@ -436,14 +436,14 @@ public class cs_LaserTurretV3 : MonoBehaviour
         {
             Vector3 localScale = transform.localScale;
             GameObject lightOrb = GameObject.FindGameObjectWithTag("LightOrb");
-            float playerPos = lightOrb.transform.position.x - transform.position.x;
+            float heading = lightOrb.transform.position.x - transform.position.x;
 
-            if (playerPos < 0 && rifleFacingRight)
+            if (heading < 0 && rifleFacingRight)
             {
                 localScale.y *= -1;
                 rifleFacingRight = false;
             }
-            if (playerPos > 0 && !rifleFacingRight)
+            if (heading > 0 && !rifleFacingRight)
             {
                 localScale.y *= -1;
                 rifleFacingRight = true;

@@ -14,20 +14,20 @@ public class cs_TriShooter : MonoBehaviour {
 	/// Static, so it is shared by all turrets and kept across scene loads; Start resets it.
 	/// </summary>
 	public static int needleCount = 0;
-	private GameObject chedPlayer;
+	private GameObject lightOrb;
 
 	
 	private void Start()
 	{
 		needleCount = 0;
-		chedPlayer = GameObject.FindGameObjectWithTag("LightOrb");
+		lightOrb = GameObject.FindGameObjectWithTag("LightOrb");
 	}
 
 	
 	private void Update()
 	{
 		// Direction of the Player
-		Vector3 direction = chedPlayer.transform.position - transform.position;
+		Vector3 direction = lightOrb.transform.position - transform.position;
 		
 		// Rotating the Turret
 		transform.rotation = Quaternion.Euler(0, 0, 

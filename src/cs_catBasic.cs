@@ -67,9 +67,9 @@ public class cs_catBasic : MonoBehaviour
 
         bool canSeePlayer = false;
         // eyes.hits is read each frame; any hit tagged PlayerFOV counts as seeing the player.
-        foreach(RaycastHit hits in eyes.hits)
+        foreach(RaycastHit hit in eyes.hits)
         {
-            if (hits.transform && hits.transform.tag == "PlayerFOV")
+            if (hit.transform && hit.transform.tag == "PlayerFOV")
             {
                 canSeePlayer = true;
                 catAnimateControl.SetBool("isPlayerSleeping", true);
