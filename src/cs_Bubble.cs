@@ -30,9 +30,7 @@ public class cs_Bubble : MonoBehaviour
 
 		if (followPlayer == true) 
 		{
-			Vector3 transformvector = transform.position;
-			transformvector = player.gameObject.transform.position;
-			transform.position = transformvector;
+			transform.position = player.gameObject.transform.position;
 		}
 		
 	}

@@ -64,7 +64,6 @@ public class cs_CollectableCheese : MonoBehaviour
 	/// </summary>
 	public void SpriteIndivCheeseData (int slot)
 	{
-		CheeseType cheeseType = (CheeseType)slot;				//casts the slot number as a CheeseType
 		GetComponent <SpriteRenderer> ().sprite =  cheeseSprite[slot]; //sets the image to the sprite data
 	}
 }

@@ -199,7 +199,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
             cs_Gamecontroller.deathCount = 0;
             cs_Gamecontroller.introAnimationEnded = false;
             cs_Gamecontroller.exitBool = true;
-            Application.LoadLevel(toLoad); ;
+            Application.LoadLevel(toLoad);
             return;
         }
 
@@ -232,7 +232,7 @@ public class cs_FuncLevelSelect : MonoBehaviour
             cs_Gamecontroller.deathCount = 0;
             cs_Gamecontroller.introAnimationEnded = false;
             cs_Gamecontroller.exitBool = true;
-            Application.LoadLevel(toLoad); ;
+            Application.LoadLevel(toLoad);
         }
         else
         {

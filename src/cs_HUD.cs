@@ -112,7 +112,7 @@ public class cs_HUD : MonoBehaviour
 			// Squared gap on x; under 0.04 means within 0.2 of the target scale.
 			float gapSquared = Mathf.Pow((currentCheese.transform.localScale.x - targetScale.x),2);
 			
-			if(gapSquared < 0.040000003f)
+			if(gapSquared < 0.2f * 0.2f)
 			{
 				// The first arrival flips the target to 0.9; the second ends the pulse.
 				if(proceedOn)

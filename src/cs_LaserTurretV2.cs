@@ -91,10 +91,6 @@ public class cs_LaserTurretV2 : MonoBehaviour
     void Update()
     {
 
-        // This local copy is never read back, so it does not affect the cooldown.
-        float laserTimer = laserCoolDownTimer;
-        laserTimer -= Time.deltaTime;
-
         // Drawn before the state logic, so this frame's beam uses last frame's rotation and
         // direction.
         drawLaserBeam(laserSource.position, iRays);

@@ -115,10 +115,6 @@ public class cs_LaserTurretV3 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float tmpDuration = laserCoolDownTimer;
-
-        tmpDuration -= Time.deltaTime;
-
         // Runs every frame in every mode, so the beam follows the turret while it spins or tracks.
         drawLaserBeam(laserSource.position, iRays);
 

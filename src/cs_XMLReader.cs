@@ -37,8 +37,7 @@ public class cs_XMLReader : cs_Singleton<cs_XMLReader>
         }
         catch
         {
-            string temp = failedText;
-            return temp;
+            return failedText;
         }
     }
 
@@ -55,8 +54,7 @@ public class cs_XMLReader : cs_Singleton<cs_XMLReader>
         }
         catch
         {
-            string temp = failedText;
-            return temp;
+            return failedText;
         }
     }
 
