@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J28 to J31: the trap encounter, the ending and credits, effects and the editor gizmos.</summary>
+/// <summary>The trap encounter, the ending and credits, effects and the editor gizmos.</summary>
 public class EventTests
 {
 	static GameObject Particles(string name)
@@ -86,7 +86,7 @@ public class EventTests
 	}
 
 	[Fact]
-	public void J28_TrapEncounterRunsItsCourseAndReleasesThePlayer()
+	public void TrapEncounterRunsItsCourseAndReleasesThePlayer()
 	{
 		Level.Awake("sn_Stage10", TrapPieces);
 		GameObject trap = GameObject.Find("prefb_Event1Trigger"), cage = GameObject.Find("prefb_Cage");
@@ -146,7 +146,7 @@ public class EventTests
 	}
 
 	[Fact]
-	public void J28_WarningTextBlinksTypesItsEventTextAndStartsTheTurrets()
+	public void WarningTextBlinksTypesItsEventTextAndStartsTheTurrets()
 	{
 		Level.Awake("sn_Stage10", TrapPieces);
 		GameObject trap = GameObject.Find("prefb_Event1Trigger");
@@ -203,7 +203,7 @@ public class EventTests
 	}
 
 	[Fact]
-	public void J29_EndingFadesInPlaysItsLinesAndRollsTheCredits()
+	public void EndingFadesInPlaysItsLinesAndRollsTheCredits()
 	{
 		Engine.Start(Scenes.List, Ending, "sn_EndGame");
 		SpriteRenderer picture = GameObject.Find("Ending-Picture").GetComponent<SpriteRenderer>();
@@ -278,7 +278,7 @@ public class EventTests
 	}
 
 	[Fact]
-	public void J30_ShakeFadeSortingLayersAndLabel()
+	public void ShakeFadeSortingLayersAndLabel()
 	{
 		Engine.Start(Scenes.List, Effects, "Credits");
 		Engine.Step();
@@ -306,7 +306,7 @@ public class EventTests
 	}
 
 	[Fact]
-	public void J31_GridAndPathGizmos()
+	public void GridAndPathGizmos()
 	{
 		Engine.Start(Scenes.List, Effects, "Credits");
 		Camera.main.transform.position = new Vector3(0, 50, -10);

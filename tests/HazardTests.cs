@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J18 to J22: turrets, missiles, lasers, mines, the sweeping gun and the cat.</summary>
+/// <summary>Turrets, missiles, lasers, mines, the sweeping gun and the cat.</summary>
 public class HazardTests
 {
 	static GameObject Explosion()
@@ -37,7 +37,7 @@ public class HazardTests
 	static Color TurretColour { get { return Turret.renderer.material.color; } }
 
 	[Fact]
-	public void J18_TurretWakesFiresHomingMissilesAndRests()
+	public void TurretWakesFiresHomingMissilesAndRests()
 	{
 		Level.Awake("sn_Stage1", TurretPieces);
 		Engine.Click();
@@ -92,7 +92,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J18_TurretRangeMissileCapAndAKillingMissile()
+	public void TurretRangeMissileCapAndAKillingMissile()
 	{
 		Level.Awake("sn_Stage1", TurretPieces);
 		Engine.Click();
@@ -172,7 +172,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J19_LaserTurretsSpinTrackAndTime()
+	public void LaserTurretsSpinTrackAndTime()
 	{
 		Level.Awake("sn_Stage1", LaserPieces);
 		Transform v1 = GameObject.Find("prefb_LaserTurretV1").transform;
@@ -227,7 +227,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J19_BeamsStopAtBlockersReflectOffMirrorsAndKill()
+	public void BeamsStopAtBlockersReflectOffMirrorsAndKill()
 	{
 		Level.Awake("sn_Stage1", LaserPieces);
 		Play.Lead(new Vector3(-5, -3, 0));
@@ -265,7 +265,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J20_MinesKillAndChainAndOrbShyTilesOpenAndBreak()
+	public void MinesKillAndChainAndOrbShyTilesOpenAndBreak()
 	{
 		Level.Awake("sn_Stage1", MineAndTilePieces);
 		GameObject tile = GameObject.Find("prefb_OrbShyTile");
@@ -286,7 +286,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J21_SweepingGunSweepsAfterTheIntroAndKills()
+	public void SweepingGunSweepsAfterTheIntroAndKills()
 	{
 		Play.Begin("sn_Stage1", Level.Build(() => PieceTests.Piece("prefb_SweepingGun", new Vector3(0, -4, 0), 1, 1, true).AddComponent<cs_SweepingGun>().Towards = cs_SweepingGun.wardDirection.Down));
 		Transform gun = GameObject.Find("prefb_SweepingGun").transform;
@@ -359,7 +359,7 @@ public class HazardTests
 	static cs_FOV2DVisionCone.Status CatStatus { get { return GameObject.Find("VisionCone").GetComponent<cs_FOV2DVisionCone>().status; } }
 
 	[Fact]
-	public void J22_CatPatrolsChasesAnIdlePlayerIsStunnedAndKills()
+	public void CatPatrolsChasesAnIdlePlayerIsStunnedAndKills()
 	{
 		Level.Awake("sn_Stage1", CatPieces);
 		Transform cat = GameObject.Find("prefb_Cat").transform, paw = GameObject.Find("prefb_PawPrint").transform;
@@ -394,7 +394,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void J22_CatSeeingAnAwakePlayerFiresSleepingNeedles()
+	public void CatSeeingAnAwakePlayerFiresSleepingNeedles()
 	{
 		Level.Awake("sn_Stage1", CatPieces);
 		Play.Lead(new Vector3(6, -3, 0));

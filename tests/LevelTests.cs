@@ -3,13 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J7 to J15: a level of the example's scene, played through its scripts.</summary>
+/// <summary>A level of the example's scene, played through its scripts.</summary>
 public class LevelTests
 {
 	static cs_Gamecontroller Controller { get { return Play.Find("Temp_GameController").GetComponent<cs_Gamecontroller>(); } }
 
 	[Fact]
-	public void J7_IntroThenDetectorsThenWakeUpGivesTheHud()
+	public void IntroThenDetectorsThenWakeUpGivesTheHud()
 	{
 		Play.Begin();
 		GameObject intro = Play.Find("prefb_LevelIntro");
@@ -51,7 +51,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J8_PlayerFollowsTheOrbSleepsWakesGodModeAndCamera()
+	public void PlayerFollowsTheOrbSleepsWakesGodModeAndCamera()
 	{
 		Level.Awake();
 		Transform player = Play.Player.transform;
@@ -95,7 +95,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J9_DialogueTypesLettersSkipsAdvancesAndEnds()
+	public void DialogueTypesLettersSkipsAdvancesAndEnds()
 	{
 		Play.Begin();
 		Text text = Play.Find("prefb_DialogueText").GetComponent<Text>();
@@ -131,7 +131,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J10_HudSlidesInClockRunsInPlayAndReplayButtonAfterThreeDeaths()
+	public void HudSlidesInClockRunsInPlayAndReplayButtonAfterThreeDeaths()
 	{
 		Level.Awake();
 		Engine.Step(2);
@@ -173,7 +173,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J11_PlayerTakesACheese()
+	public void PlayerTakesACheese()
 	{
 		Level.Awake();
 		GameObject cheese = GameObject.Find("prefb_Cheese");
@@ -189,7 +189,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J12_CheckPointsTurnRedAndTheReloadedLevelStartsThere()
+	public void CheckPointsTurnRedAndTheReloadedLevelStartsThere()
 	{
 		Level.Awake();
 		GameObject[] points = GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "prefb_CheckPoint").ToArray();
@@ -222,7 +222,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J13_DeathReloadsTheLevelButNotInGodMode()
+	public void DeathReloadsTheLevelButNotInGodMode()
 	{
 		Level.Awake();
 		Engine.Run(1);
@@ -249,7 +249,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J14_ExitGivesResultsAndSavesProgress()
+	public void ExitGivesResultsAndSavesProgress()
 	{
 		Level.Awake();
 		Play.Lead(Stage1.CheesePlaces[0]);
@@ -289,7 +289,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J14_NextLevelAfterStage14IsRefusedWithoutThirtyThreeCheeses()
+	public void NextLevelAfterStage14IsRefusedWithoutThirtyThreeCheeses()
 	{
 		Level.Awake("sn_Stage14");
 		Play.Lead(Stage1.ExitPlace);
@@ -305,7 +305,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J15_EscapePausesAndResumeResumes()
+	public void EscapePausesAndResumeResumes()
 	{
 		Level.Awake();
 		Engine.Tap(KeyCode.Escape);

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J2 to J6: the main menu and the level select, built as scenes that load.</summary>
+/// <summary>The main menu and the level select, built as scenes that load.</summary>
 public class MenuTests
 {
 	static readonly Sprite locked = Stage1.Art("locked"), empty = Stage1.Art("no cheese"), full = Stage1.Art("all cheese");
@@ -109,7 +109,7 @@ public class MenuTests
 	static float SliderValue(string name) { return GameObject.Find(name).GetComponent<Slider>().value; }
 
 	[Fact]
-	public void J2_MenuButtonsTooltipAndQuit()
+	public void MenuButtonsTooltipAndQuit()
 	{
 		Engine.Start(Scenes.List, Build, "sn_MainMenu");
 		cs_Tooltip tip = GameObject.Find("Tooltip").GetComponent<cs_Tooltip>();
@@ -197,7 +197,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_SlidersShowAndSetTheVolumes()
+	public void SlidersShowAndSetTheVolumes()
 	{
 		cs_AudioManager.BGMVol = 0.4f;
 		cs_AudioManager.SFXVol = 0.3f;
@@ -218,7 +218,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_HowToPlayPanelSelectsAndShowsInstructions()
+	public void HowToPlayPanelSelectsAndShowsInstructions()
 	{
 		Engine.Start(Scenes.List, Build, "sn_MainMenu");
 		Engine.Step();
@@ -234,7 +234,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_LevelSelectShowsSavedProgressAndLoadsLevels()
+	public void LevelSelectShowsSavedProgressAndLoadsLevels()
 	{
 		Level.Awake();
 		foreach (Vector3 cheese in Stage1.CheesePlaces) Play.Lead(cheese);
@@ -294,7 +294,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_LevelCardShowsLockScoreAndCheese()
+	public void LevelCardShowsLockScoreAndCheese()
 	{
 		Engine.Start(Scenes.List, Build, "sn_LevelSel");
 		cs_ArrayPrefs.SaveLevelScore("sn_Stage1", 50);

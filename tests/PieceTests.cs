@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J16, J17 and J23 to J27: replay levels, detectors and the level's pieces.</summary>
+/// <summary>Replay levels, detectors and the level's pieces.</summary>
 public class PieceTests
 {
 	public static GameObject Piece(string name, Vector3 at, float width, float height, bool trigger, GameObject parent = null)
@@ -42,7 +42,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J16_ReplayOrbWalksItsPathAndTheReplayBoxOpens()
+	public void ReplayOrbWalksItsPathAndTheReplayBoxOpens()
 	{
 		Play.Begin("sn_Auto1", Replay);
 		cs_Gamecontroller.dialogue = false;
@@ -96,7 +96,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J17_DetectorsToggleOpenAndPingTheOrb()
+	public void DetectorsToggleOpenAndPingTheOrb()
 	{
 		Play.Begin();
 		Play.ThroughDialogue((line, portrait) => { });
@@ -173,7 +173,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J23_BubblesLaunchShieldGrowAndPop()
+	public void BubblesLaunchShieldGrowAndPop()
 	{
 		Level.Awake("sn_Stage1", BubblePieces);
 		Engine.Step();
@@ -234,7 +234,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J24_SwitchOpensItsDoorOnceAndTheTriggerButtonEveryTouch()
+	public void SwitchOpensItsDoorOnceAndTheTriggerButtonEveryTouch()
 	{
 		Level.Awake("sn_Stage1", DoorPieces);
 		Play.Lead(new Vector3(-3, -2, 0));
@@ -302,7 +302,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J25_MissilesAndTheLKeyBreakCratesAndBlowBarrels()
+	public void MissilesAndTheLKeyBreakCratesAndBlowBarrels()
 	{
 		Level.Awake("sn_Stage1", CratePieces);
 		Fire(new Vector3(-1.5f, -3, 0), new Vector2(-5, 0));
@@ -361,7 +361,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J26_PathsPingPongOrLoopOnlyInPlayAndFlipOnTurning()
+	public void PathsPingPongOrLoopOnlyInPlayAndFlipOnTurning()
 	{
 		Play.Begin("sn_Stage1", Level.Build(PathPieces));
 		Engine.Run(1);
@@ -410,7 +410,7 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void J27_TileWindNetVaultFacingAndOrientation()
+	public void TileWindNetVaultFacingAndOrientation()
 	{
 		Level.Awake("sn_Stage1", LevelPieces);
 		Assert.Equal(180, GameObject.Find("prefb_Turned").transform.eulerAngles.y, 3);

@@ -12,7 +12,7 @@ public class SplashTests
 	}
 
 	[Fact]
-	public void J1_SplashScreensLeadToTheMenu()
+	public void SplashScreensLeadToTheMenu()
 	{
 		Engine.Start(Scenes.List, Build);
 		Engine.Step();
@@ -32,7 +32,7 @@ public class SplashTests
 	}
 
 	[Fact]
-	public void J1_UntouchedTeamSplashLoadsTheMenuAtAboutFiveAndAHalfSeconds()
+	public void UntouchedTeamSplashLoadsTheMenuAtAboutFiveAndAHalfSeconds()
 	{
 		Engine.Start(Scenes.List, Build, "TeamSplash");
 		Engine.Run(5.4f);
