@@ -7,16 +7,9 @@ using Xunit;
 /// <summary>The trap encounter, the ending and credits, effects and the editor gizmos.</summary>
 public class EventTests
 {
-	static GameObject Particles(string name)
-	{
-		GameObject go = Level.Prefab(name);
-		go.AddComponent<ParticleSystem>();
-		return go;
-	}
-
 	static void TrapPieces()
 	{
-		GameObject dust = Particles("prefb_Dust"), nuke = Particles("prefb_Nuke");
+		GameObject dust = Level.Particles("prefb_Dust"), nuke = Level.Particles("prefb_Nuke");
 		GameObject explosion = Level.Prefab("prefb_Event1Explosion");
 		Stage1.Box<BoxCollider2D>(explosion, 1, 1, true);
 		explosion.AddComponent<cs_Event1MissileExplosion>().nuke = nuke;

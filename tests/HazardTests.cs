@@ -6,16 +6,9 @@ using Xunit;
 /// <summary>Turrets, missiles, lasers, mines, the sweeping gun and the cat.</summary>
 public class HazardTests
 {
-	static GameObject Explosion()
-	{
-		GameObject explosion = Level.Prefab("prefb_Explosion");
-		explosion.AddComponent<ParticleSystem>();
-		return explosion;
-	}
-
 	public static void TurretPieces()
 	{
-		GameObject explosion = Explosion();
+		GameObject explosion = Level.Particles("prefb_Explosion");
 		GameObject missile = Level.Prefab("prefb_HomingMissile", "Missile");
 		missile.AddComponent<Rigidbody2D>();
 		Stage1.Box<PolygonCollider2D>(missile, 0.4f, 0.2f, true);
@@ -142,7 +135,7 @@ public class HazardTests
 		timed.masterLaser = beam;
 		timed.laserDelay = 0.5f;
 		timed.laserCoolDownTimer = 1;
-		timed.goMissileExplosion = Explosion();
+		timed.goMissileExplosion = Level.Particles("prefb_Explosion");
 		timed.maskLayer = 1;
 		PieceTests.Piece("prefb_Mirror", new Vector3(0, -5, 0), 4, 1, false).tag = "Mirror";
 		PieceTests.Piece("Blocker", new Vector3(-3, -3.6f, 0), 0.5f, 0.5f, false);
@@ -165,7 +158,7 @@ public class HazardTests
 
 		GameObject laser = Stage1.Make("prefb_Laser", new Vector3(6.5f, 4.6f, 0));
 		cs_Laser straight = laser.AddComponent<cs_Laser>();
-		straight.goMissileExplosion = Explosion();
+		straight.goMissileExplosion = Level.Particles("prefb_Explosion");
 		straight.maskLayer = 1;
 		laser.AddComponent<cs_LaserEffect>();
 		PieceTests.Piece("prefb_Beam", new Vector3(-6, -4.5f, 0), 1, 1, true).AddComponent<cs_LaserBeam>();

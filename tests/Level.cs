@@ -29,6 +29,14 @@ public static class Level
 		return go;
 	}
 
+	/// <summary>A prefab holding a particle system, as the explosion, dust and nuke effects are.</summary>
+	public static GameObject Particles(string name)
+	{
+		GameObject go = Prefab(name);
+		go.AddComponent<ParticleSystem>();
+		return go;
+	}
+
 	public static int Count(string name)
 	{
 		int n = 0;

@@ -263,8 +263,7 @@ public class PieceTests
 
 	static void CratePieces()
 	{
-		GameObject explosion = Level.Prefab("prefb_Explosion");
-		explosion.AddComponent<ParticleSystem>();
+		GameObject explosion = Level.Particles("prefb_Explosion");
 		GameObject fragments = Level.Prefab("prefb_CrateFragments");
 		fragments.AddComponent<cs_CratePare>();
 		foreach (float x in new[] { -0.3f, 0.3f })
